@@ -563,6 +563,10 @@ namespace AutomaticScreenshotoConverter
                 }
   
             // Source Folder Iinitinalize
+            // Each session starts with no queued deletions and no remembered file, so paths from
+            // an earlier session are neither deleted nor ignored.
+            deleteList.Clear();
+            beforeFilePath = "";
 
             fsWatcher = new FileSystemWatcher(textBox_SourceFolder.Text);
 
@@ -616,8 +620,9 @@ namespace AutomaticScreenshotoConverter
                     MessageBox.Show(Message.dest_not_found, Message.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
-                // The two paths are compared as exact text.
-                if(textBox_SourceFolder.Text.Equals(textBox_DestFolder.Text))
+                // The two paths are compared as full paths without a trailing separator, ignoring case.
+                if(string.Equals(Path.GetFullPath(textBox_SourceFolder.Text).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
+                    Path.GetFullPath(textBox_DestFolder.Text).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
                 {
                     // Source DestForlder同じ=終了
                     MessageBox.Show(Message.sd_same_location, Message.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -752,7 +757,18 @@ namespace AutomaticScreenshotoConverter
 
             // 再加工処理
 
-            using(Bitmap bitmap = new Bitmap(sourcePath))
+            Bitmap source;
+            try
+            {
+                source = new Bitmap(sourcePath);
+            }
+            catch(ArgumentException)
+            {
+                // Not a readable image, for example a corrupt file with a matching extension.
+                logger(Message.log_input_read_error + sourcePath);
+                return;
+            }
+            using(Bitmap bitmap = source)
             {
             if(radio_Convert_PNG.Checked)
                 {

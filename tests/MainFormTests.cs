@@ -265,6 +265,12 @@ namespace AutomaticScreenshotoConverter.Tests
             Find<Button>("button_Monitoring").PerformClick();
             Assert.False(File.Exists(shot));
             Assert.Contains(T("log_deleted") + shot, Log);
+
+            // A file put at the same path while stopped is not deleted by the next session.
+            Drop("shot.bmp", ImageFormat.Bmp);
+            Find<Button>("button_Monitoring").PerformClick();
+            Find<Button>("button_Monitoring").PerformClick();
+            Assert.True(File.Exists(shot));
         }
 
         [Fact]
