@@ -1085,7 +1085,7 @@ namespace AutomaticScreenshotoConverter
 
             // Any sourceFormat value other than BMP or PNG, including an unknown number, selects
             // JPEG.
-            if( (int)configs.sourceFormat == (int)SourceFromat.BMP)
+            if( configs.sourceFormat == SourceFromat.BMP)
                 {
                     radio_Source_BMP.Checked = true;
                     radio_Source_PNG.Checked = false;
@@ -1106,7 +1106,7 @@ namespace AutomaticScreenshotoConverter
             textBox_DestFolder.Text = configs.destForder;
 
             // Any value other than KEEP selects date-time naming.
-            if((int)configs.nameChanged == (int)NameChange.KEEP)
+            if(configs.nameChanged == NameChange.KEEP)
                 {
                     radio_Name_Keep.Checked = true;
                     radio_Name_DateTime.Checked = false;
@@ -1117,7 +1117,7 @@ namespace AutomaticScreenshotoConverter
                 }
 
             // convert
-            if ((int)configs.convertFormat == (int)ConvertFromat.PNG)
+            if (configs.convertFormat == ConvertFromat.PNG)
                 {
                     radio_Convert_PNG.Checked = true;
                     radio_Convert_JPEG.Checked = false;
