@@ -848,13 +848,13 @@ namespace AutomaticScreenshotoConverter
 
         #region stackoverflow　画像コーデック情報　
         // doc page...https://msdn.microsoft.com/ja-jp/library/system.drawing.imaging.imageformat(v=vs.110).aspx
-        private ImageCodecInfo GetCodecInfo(string mineType)
+        private ImageCodecInfo GetCodecInfo(string mimeType)
             {
                 ImageCodecInfo[] codecs = ImageCodecInfo.GetImageEncoders();
                 // Returns the first encoder whose MIME type matches exactly, or null if none does.
                 foreach(ImageCodecInfo codec in codecs)
                 {
-                    if(codec.MimeType == mineType)
+                    if(codec.MimeType == mimeType)
                         {
                             return codec;
                         }
