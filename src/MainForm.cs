@@ -870,7 +870,6 @@ namespace AutomaticScreenshotoConverter
         /// </summary>
         bool WaitForWriteComplete(string fullpath)
         {
-            // 書き込み待ちのコードを挿入する
             Thread.Sleep(1200);
             // Worst case is the 1200 ms initial wait plus 100 tries at 800 ms each, about 81 s.
             // Because the watcher raises events on the UI thread, the window does not respond
