@@ -1129,7 +1129,7 @@ namespace AutomaticScreenshotoConverter
             int qty = configs.jpegQuality;
             // Setting Value outside the control's 50 to 100 range throws, so a hand-edited or
             // corrupt config value falls back to the designer default of 95.
-            if(qty >= 50 && qty <= 100)
+            if(qty >= numeric_JpegQuality.Minimum && qty <= numeric_JpegQuality.Maximum)
                 {
                     numeric_JpegQuality.Value = qty;
                 }else   {
