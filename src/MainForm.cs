@@ -780,14 +780,10 @@ namespace AutomaticScreenshotoConverter
                         EncoderParameters encoderParam = new  EncoderParameters(1);
                         // The control limits this to 50 through 100: Minimum is 50 and Maximum
                         // keeps its default of 100.
-                        int encerparuint = Convert.ToInt32(numeric_JpegQuality.Value);
-                        EncoderParameter jpegEncoderParam 
-                                        = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, encerparuint);
+                        encoderParam.Param[0]
+                                        = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, Convert.ToInt32(numeric_JpegQuality.Value));
 
-                        encoderParam.Param[0] = jpegEncoderParam;
-
-                        ImageCodecInfo jpegCodec = jpegInfo;
-                        if(jpegCodec == null)
+                        if(jpegInfo == null)
                             {
                                 logger(Message.log_internal_error);
                                 bitmap.Dispose();
@@ -796,7 +792,7 @@ namespace AutomaticScreenshotoConverter
 
                         // The quality parameter is given as an Int32, built from the NumericUpDown
                         // value above.
-                        bitmap.Save(outputPath, jpegCodec, encoderParam);
+                        bitmap.Save(outputPath, jpegInfo, encoderParam);
                         logger(Message.log_output + outputPath);
                     }
             }
