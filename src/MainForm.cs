@@ -621,8 +621,8 @@ namespace AutomaticScreenshotoConverter
                     return false;
                 }
                 // The two paths are compared as full paths without a trailing separator, ignoring case.
-                if(string.Equals(Path.GetFullPath(textBox_SourceFolder.Text).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar),
-                    Path.GetFullPath(textBox_DestFolder.Text).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
+                Func<string, string> fullPath = path => Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                if(string.Equals(fullPath(textBox_SourceFolder.Text), fullPath(textBox_DestFolder.Text), StringComparison.OrdinalIgnoreCase))
                 {
                     // Source DestForlder同じ=終了
                     MessageBox.Show(Message.sd_same_location, Message.error, MessageBoxButtons.OK, MessageBoxIcon.Error);
